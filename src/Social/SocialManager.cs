@@ -48,7 +48,7 @@ namespace Social
             mImpl.ShowAchievements();
         }
 
-        public void ReportScore(string leaderboardId, long score, System.Action<bool> callback)
+        public void ReportScore(string leaderboardId, long score, System.Action<bool> callback = null)
         {
             mImpl.ReportScore(leaderboardId, score, callback);
         }

@@ -1,8 +1,7 @@
 using UnityEngine;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Multiplayer;
-using GooglePlayGames.BasicApi.SavedGame;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.GameCenter;
 
 namespace Social.Impl
 {
@@ -77,6 +76,7 @@ namespace Social.Impl
         {
             Authenticate((authenticated) => {
                 if(!authenticated) return;
+                GameCenterPlatform.ShowLeaderboardUI(leaderboardId, TimeScope.AllTime);
             });
         }
 

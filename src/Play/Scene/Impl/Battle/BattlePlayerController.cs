@@ -78,6 +78,9 @@ namespace Play.Scene.Impl.Battle
 		private void OnStartBattle(IEvent evt)
 		{
 			mIsStart = true;
+			// After a revive the piece stands on model.TargetPosition, even if it was caught mid-hop.
+			mCurPosition = model.TargetPosition;
+			mPrePosition = mCurPosition;
 			mMoveList.Clear();
 			mIsMoving = false;
 		}
@@ -107,8 +110,7 @@ namespace Play.Scene.Impl.Battle
 					}
 					else
 					{
-						// mCurPosition is not reset here, so the reverse hop still targets the
-						// covered cell.
+						mCurPosition = mPrePosition;
 						UpdateMoveInfo();
 					}
 				}

@@ -137,11 +137,10 @@ namespace Play.Scene.Impl.Battle
 		// 获得某个 世界坐标下的 position
 		public int GetGridPosition(Vector3 pos)
 		{
-			// The far edges use an inclusive check, so a point exactly on the right or back edge
-			// passes and gets a row or column index equal to Row or Column.
+			// The far edges belong outside the board, so a row or column index is never Row or Column.
 			if(pos.x < LeftBottom.x || pos.z < LeftBottom.z || 
-				pos.x > LeftBottom.x + ItemSize.x * Model.Column 
-				|| pos.z > LeftBottom.z + ItemSize.z * Model.Row)
+				pos.x >= LeftBottom.x + ItemSize.x * Model.Column 
+				|| pos.z >= LeftBottom.z + ItemSize.z * Model.Row)
 			{
 				return -1;
 			}

@@ -1,0 +1,7 @@
+namespace Common.Event
+{
+	public interface IEvent
+	{
+		object Data { get; }
+	}
+}

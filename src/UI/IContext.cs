@@ -1,0 +1,7 @@
+namespace UI
+{
+	// What a scene runs in; the start implements it.
+	public interface IContext
+	{
+	}
+}
