@@ -68,7 +68,7 @@ public static class Host
 	public static void Pinch(float distance)
 	{
 		Touch(GestureFrames, t => {
-			float half = (200 + distance * t) / 2;
+			float half = (400 + distance * t) / 2;
 			return new[] { new Vector2(Screen.width / 2 - half, Screen.height / 2), new Vector2(Screen.width / 2 + half, Screen.height / 2) };
 		});
 	}
