@@ -15,12 +15,6 @@ namespace DG.Tweening
 		internal readonly int Frame = Engine.Frame;
 		bool mBegun;
 
-		// Every new tween plays on its own until it is put in a sequence.
-		internal Tween()
-		{
-			DOTween.Add(this);
-		}
-
 		internal void Play(float time)
 		{
 			if (!mBegun)
@@ -88,10 +82,6 @@ namespace DG.Tweening
 
 		Sequence Add(float start, Tween t, TweenCallback callback)
 		{
-			if (t != null)
-			{
-				DOTween.Remove(t);
-			}
 			mEntries.Add(new Entry { Start = start, Tween = t, Callback = callback });
 			Duration = Math.Max(Duration, start + (t?.Duration ?? 0f));
 			return this;
@@ -131,16 +121,16 @@ namespace DG.Tweening
 		static readonly List<Tween> mPlaying = new List<Tween>();
 		static GameObject mHost;
 
-		public static Sequence Sequence() => new Sequence();
-
-		internal static void Add(Tween t)
+		public static Sequence Sequence()
 		{
 			if (mHost == null || mHost.Destroyed)
 			{
 				mHost = new GameObject("DOTween");
 				mHost.AddComponent<Runner>();
 			}
-			mPlaying.Add(t);
+			var s = new Sequence();
+			mPlaying.Add(s);
+			return s;
 		}
 
 		internal static void Remove(Tween t) => mPlaying.Remove(t);

@@ -33,10 +33,7 @@ public class MonoBehaviour : Behaviour
 		if (!mStarted && Alive)
 		{
 			mStarted = true;
-			if (Call("Start") is IEnumerator e)
-			{
-				StartCoroutine(e);
-			}
+			Call("Start");
 		}
 		if (Alive)
 		{

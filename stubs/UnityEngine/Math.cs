@@ -204,8 +204,6 @@ public struct Color
 		t = Math.Clamp(t, 0f, 1f);
 		return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 	}
-
-	public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 }
 
 public static class Random
@@ -214,5 +212,4 @@ public static class Random
 
 	public static float value => (float)mRandom.NextDouble();
 	public static int Range(int min, int max) => max > min ? mRandom.Next(min, max) : min;
-	public static float Range(float min, float max) => min + (float)mRandom.NextDouble() * (max - min);
 }

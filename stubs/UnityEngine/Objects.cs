@@ -12,10 +12,8 @@ public class Object
 
 	public static T Instantiate<T>(T original) where T : Object
 	{
-		if (original is not GameObject source)
-		{
-			return (T)original.MemberwiseClone();
-		}
+		// Only GameObjects are copied; the placeholders carry no components.
+		var source = original as GameObject;
 		var copy = new GameObject(source.name);
 		copy.transform.position = source.transform.position;
 		copy.transform.rotation = source.transform.rotation;
