@@ -89,12 +89,18 @@ public class GameTests
 		Assert.Equal(new[] { 31, 38 }, cells);
 		Near(Scene.GetTop(38), PlayerPosition);
 
+		// A tap during a hop walks on from where that hop ends.
+		TapCell(45);
+		TapCell(46);
+		Host.Wait(0.5f);
+		Assert.Equal(46, Model.TargetPosition);
+
 		// Two bricks up from every neighbour: no way there.
 		Model.Grid[24] = 2;
 		TapCell(24);
 		Host.Wait(1);
-		Assert.Equal(38, Model.TargetPosition);
-		Near(Scene.GetTop(38), PlayerPosition);
+		Assert.Equal(46, Model.TargetPosition);
+		Near(Scene.GetTop(46), PlayerPosition);
 	}
 
 	[Fact]
@@ -288,9 +294,11 @@ public class GameTests
 		Model.AddBricks(new List<int> { 17 });
 		Assert.True(Host.Press("continue"));
 		Near(Scene.GetTop(24), PlayerPosition);
+		List<int> cells = new List<int>();
+		Model.AddEventListener(BattleModelEvent.TargetPositionUpdate, evt => cells.Add(Model.TargetPosition));
 		TapCell(23);
 		Host.Wait(0.5f);
-		Assert.Equal(23, Model.TargetPosition);
+		Assert.Equal(new[] { 23 }, cells);
 	}
 
 	[Fact]

@@ -164,10 +164,9 @@ namespace Play.Scene.Impl.Battle
 					return;
 				}
 				
-				// The path starts from model.TargetPosition, the last finished cell, not from a
-				// hop still in progress. Index 0 is that start cell, so it is skipped when filling
-				// mMoveList.
-				List<int> path = PathUtil.Find(model.Grid, model.Row, model.Column, model.TargetPosition, position);
+				// The path starts from mCurPosition, where a hop in progress ends. Index 0 is that
+				// start cell, so it is skipped when filling mMoveList.
+				List<int> path = PathUtil.Find(model.Grid, model.Row, model.Column, mCurPosition, position);
 				
 				if (path != null)
 				{
@@ -266,8 +265,7 @@ namespace Play.Scene.Impl.Battle
 					mIsMoving = false;
 					battleScene.Player.position = mTo;
 					mPrePosition = mCurPosition;
-					// The model target changes only when a hop ends, so path searches always start
-					// from a cell the piece has reached.
+					// The model target changes only when a hop ends, on a cell the piece has reached.
 					model.SetTarget(mCurPosition);
 				}
 				else
