@@ -45,9 +45,8 @@ namespace Play.Scene.Impl.Battle
 			ClearBattleLosePanel();
 			TalkingDataGA.OnEvent("AdVedioRevive");
 			model.AdReviveCount += 1;
-			UnityEngine.Transform playerT = battleScene.Player;
 			// The player is put back on top of the stack at the target cell before play resumes.
-			playerT.position = battleScene.GetTop(model.TargetPosition);
+			battleScene.Player.position = battleScene.GetTop(model.TargetPosition);
 			eventDispatcher.Dispatch("start");
 		}
 

@@ -124,7 +124,7 @@ namespace Play.Scene.Impl.Battle
 				return;
 			}
 			mEnableTouch = true;
-			mTouchPosition = (Vector3)((TouchData)evt.Data).position;
+			mTouchPosition = ((TouchData)evt.Data).position;
 		}
 
 		private void OnTouchMove(IEvent evt)
@@ -134,7 +134,7 @@ namespace Play.Scene.Impl.Battle
 				return;
 			}
 			// A drag of more than 50 pixels cancels the tap until the next touch starts.
-			if (Vector3.Distance((Vector3)((TouchMoveData)evt.Data).position, mTouchPosition) > 50)
+			if (Vector3.Distance(((TouchMoveData)evt.Data).position, mTouchPosition) > 50)
 			{
 				mEnableTouch = false;
 			}
@@ -147,7 +147,7 @@ namespace Play.Scene.Impl.Battle
 				return;
 			}
 			TouchEndData data = (TouchEndData)evt.Data;
-			Ray ray = Camera.main.ScreenPointToRay((Vector3)data.position);
+			Ray ray = Camera.main.ScreenPointToRay(data.position);
 			RaycastHit hit;
 			if (Physics.Raycast(ray, out hit))
 			{

@@ -22,7 +22,7 @@ namespace Play.Scene.Impl.Battle
 			mLockMapping = new Dictionary<string, int>(2);
 			ItemSize = Vector3.one;
 		//计算左下角所在的世界坐标
-			LeftBottom = new Vector3(-Model.Column * ItemSize.x * 0.5f,0,-Model.Row * ItemSize.z * 0.5f);;
+			LeftBottom = new Vector3(-Model.Column * ItemSize.x * 0.5f,0,-Model.Row * ItemSize.z * 0.5f);
 
 			// Controllers are registered in this order, so listeners for the same event are added,
 			// and likely called, in this order.
