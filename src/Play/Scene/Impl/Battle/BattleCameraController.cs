@@ -228,15 +228,15 @@ namespace Play.Scene.Impl.Battle
 		{
 
 	
-			Vector3 left = battleScene.LeftBottom;
+			Vector3 leftBottom = battleScene.LeftBottom;
 			// The height follows the stack top at the target cell, while x and z stay at the board
 			// center.
-			Vector3 right = battleScene.GetTop(model.TargetPosition);
+			Vector3 targetTop = battleScene.GetTop(model.TargetPosition);
 
 			Vector3 center = Vector3.zero;
-			center.x = left.x + battleScene.ItemSize.x * model.Column * 0.5f;
-			center.y = right.y;
-			center.z = left.z + battleScene.ItemSize.z * model.Row * 0.5f;
+			center.x = leftBottom.x + battleScene.ItemSize.x * model.Column * 0.5f;
+			center.y = targetTop.y;
+			center.z = leftBottom.z + battleScene.ItemSize.z * model.Row * 0.5f;
 			return center;
 		}
 

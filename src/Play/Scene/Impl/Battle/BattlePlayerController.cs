@@ -321,11 +321,11 @@ namespace Play.Scene.Impl.Battle
 
 		private void FaceToDestination()
 		{
-			Vector2 from = new Vector2(mTo.x - mFrom.x, mTo.z - mFrom.z);
+			Vector2 direction = new Vector2(mTo.x - mFrom.x, mTo.z - mFrom.z);
 			// Vector2.Angle is unsigned, so the sign is taken from x. The angle is measured from
 			// +z around world up.
-			float angle = Vector2.Angle(Vector2.up, from);
-			if (from.x < 0)
+			float angle = Vector2.Angle(Vector2.up, direction);
+			if (direction.x < 0)
 			{
 				angle = -angle;
 			}
